@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class CoinAD : MonoBehaviour
+{
+    //the coin icon of the icon ad
+    public GameObject CoinUI;
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class MainMenuNew : MonoBehaviour
+{
+    //true: the player left a level with Next
+    public static bool isNextPressed;
+    public GameObject tip;
+}
