@@ -30,6 +30,11 @@ public class IAP : MonoBehaviour, IStoreListener
             // ... we are done here.
             return;
         }
+
+        // Configure the no-ads product, then connect to Purchasing with this class as the listener.
+        var builder = ConfigurationBuilder.Instance(StandardPurchasingModule.Instance());
+        builder.AddProduct(k_NoAds, ProductType.NonConsumable);
+        UnityPurchasing.Initialize(this, builder);
     }
 
     // Returns 'true' if the Unity Purchasing system has been initialized and is ready to make purchases

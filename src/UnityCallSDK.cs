@@ -77,6 +77,7 @@ public class UnityCallSDK : MonoBehaviour
         // from reaching it.
         this.gameObject.name = "UnityCallSDK";
         refreshbanner = false;
+        banner30 = true;
 
         // Each SDK config string is read as "state,seconds,...,seconds60" split on commas; states
         // "1" and "3" mean enabled.
