@@ -689,7 +689,7 @@ public class UnityCallSDK : MonoBehaviour
         // Expects "status#id"; content without '#' throws IndexOutOfRangeException on datas[1].
         string[] datas = content.Split('#');
         Debug.Log(string.Format("Method Callback id {0} is {1}", datas[1], datas[0]));
-        if (datas[0] == "1")
+        if (datas[0] == "0")
         {
             if (_successfulCallback != null)
                 _successfulCallback();
