@@ -13,20 +13,20 @@ public class LoginPackage : MonoBehaviour
     {
         if (setactive)
         {
-            string luckPackageCon = UnityCallSDK.U3dCallSDKReturnString("2", new string[] { "2" });
-            string[] parseluckPackageCon = luckPackageCon.Split(',');
-            if (parseluckPackageCon[0] == "0")
+            string loginpackage = UnityCallSDK.U3dCallSDKReturnString("2", new string[] { "2" });
+            string[] parseloginpackage = loginpackage.Split(',');
+            if (parseloginpackage[0] == "0")
             {
                 gameObject.SetActive(false);
             }
-            else if (parseluckPackageCon[0] == "1")
+            else if (parseloginpackage[0] == "1")
             {
                 jifei.SetActive(false);
                 ad.SetActive(true);
                 price.SetActive(false);
                 adVideo.SetActive(false);
             }
-            else if (parseluckPackageCon[0] == "2" || parseluckPackageCon[0] == "3")
+            else if (parseloginpackage[0] == "2" || parseloginpackage[0] == "3")
             {
                 jifei.SetActive(true);
                 ad.SetActive(false);
