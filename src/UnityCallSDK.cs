@@ -710,7 +710,7 @@ public class UnityCallSDK : MonoBehaviour
         GameObject.Find("GameController").GetComponent<GameController>().startScene();
     }
     public Dictionary<string, TextureInfo> TextureInfo = new Dictionary<string, TextureInfo>();
-    public void ReceiveMsg(string str111)
+    public void ReceiveMsg(string message)
     {
         string result = "no str.";
         if (Application.platform == RuntimePlatform.Android)
